@@ -191,6 +191,8 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 			downloadItem.Command = DownloadCommand;
 			// Both action entries share the same order value under the Action heading.
 			downloadItem.Order = 2000;
+			// Hidden like the toolbar items until ApplicationInitialized applies the flag.
+			downloadItem.IsVisible = false;
 			rootMenuCommandItem.AddMenuItem(downloadItem);
 			_downloadMenuItem = downloadItem;
 
@@ -199,6 +201,7 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 				string.Format(MethodManagement.ManualUpdateActionDisplayName, DialogStrings.GatesheadDisplayName);
 			manualUpdateItem.Command = ManualUpdateCommand;
 			manualUpdateItem.Order = 2000;
+			manualUpdateItem.IsVisible = false;
 			rootMenuCommandItem.AddMenuItem(manualUpdateItem);
 			_manualUpdateMenuItem = manualUpdateItem;
 		}
