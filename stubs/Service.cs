@@ -205,11 +205,14 @@ namespace Brimerel.Xcalibur.Service.Contracts.Common.Client
 		public Task StartLatestTemplatesUpdate(Dictionary<string, GhMatchedMethodTemplate> selected)
 		{
 			var installed = Folder("Installed");
-			foreach (var template in selected.Values)
+			foreach (var fromZip in selected.Values.GroupBy(template => template.SourcePath))
 			{
-				using (var zip = ZipFile.OpenRead(template.SourcePath))
+				using (var zip = ZipFile.OpenRead(fromZip.Key))
 				{
-					zip.GetEntry(template.Name).ExtractToFile(Path.Combine(installed, Path.GetFileName(template.Name)), true);
+					foreach (var template in fromZip)
+					{
+						zip.GetEntry(template.Name).ExtractToFile(Path.Combine(installed, Path.GetFileName(template.Name)), true);
+					}
 				}
 			}
 
