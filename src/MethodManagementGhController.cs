@@ -44,8 +44,8 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 		private readonly IModalDialogService _modalDialogService;
 		private readonly ILogger _logger;
 
-		private DownloadDialogViewModel _downloadProgessViewModal;
-		private DownloadManualMessageBoxViewModel _downloadManualViewModal;
+		private DownloadDialogViewModel _downloadProgressViewModel;
+		private DownloadManualMessageBoxViewModel _downloadManualViewModel;
 
 		private IToolBarItemBase _downloadToolbarItem;
 		private IToolBarItemBase _manualUpdateToolbarItem;
@@ -220,13 +220,13 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 			// chosen zip file instead of the remote service.
 			_isManualUpdate = true;
 
-			_downloadManualViewModal = _viewModelFactory.GetOrCreateViewModel<DownloadManualMessageBoxViewModel>();
+			_downloadManualViewModel = _viewModelFactory.GetOrCreateViewModel<DownloadManualMessageBoxViewModel>();
 			// Convert.ToBoolean turns a null dialog result into false, so closing the window
 			// counts as cancel.
-			if (Convert.ToBoolean(_modalDialogService.ShowModalDialog(_downloadManualViewModal,
+			if (Convert.ToBoolean(_modalDialogService.ShowModalDialog(_downloadManualViewModel,
 				    new WindowOptions { IsUserClosable = true, IsUserSizable = true })))
 			{
-				ManualZipFile = _downloadManualViewModal.SelectedFilePath;
+				ManualZipFile = _downloadManualViewModel.SelectedFilePath;
 
 				// A blank path from the dialog ends the command without contacting the service.
 				if (!string.IsNullOrWhiteSpace(ManualZipFile))
@@ -343,23 +343,23 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 		/// <returns></returns>
 		private async Task<Dictionary<string, GhMatchedMethodTemplate>> CheckNewMethodComponents()
 		{
-			var downloadSelectionViewModal =
+			var downloadSelectionViewModel =
 				_viewModelFactory.GetOrCreateViewModel<DownloadSelectionDialogViewModel>();
 
 			if (_isManualUpdate)
 			{
-				downloadSelectionViewModal.IsManual = true;
-				downloadSelectionViewModal.ManualZipFilepath = ManualZipFile;
+				downloadSelectionViewModel.IsManual = true;
+				downloadSelectionViewModel.ManualZipFilepath = ManualZipFile;
 			}
 
 			using (new OverrideCursor(Cursors.Wait))
 			{
-				await downloadSelectionViewModal.Initialize(_methodDownloadClient);
+				await downloadSelectionViewModel.Initialize(_methodDownloadClient);
 			}
 
 			// No templates means nothing to offer. The user is told, and null is returned, the
 			// same result as cancelling the selection dialog. Callers treat null as "do nothing".
-			if (downloadSelectionViewModal.Templates.Count == 0)
+			if (downloadSelectionViewModel.Templates.Count == 0)
 			{
 				var noFilesMessage = MethodManagement.GhNoNewMethodsForConfig;
 
@@ -368,10 +368,10 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 				return null;
 			}
 
-			if (Convert.ToBoolean(_modalDialogService.ShowModalDialog(downloadSelectionViewModal,
+			if (Convert.ToBoolean(_modalDialogService.ShowModalDialog(downloadSelectionViewModel,
 				    new WindowOptions { IsUserClosable = true, IsUserSizable = true })))
 			{
-				return downloadSelectionViewModal.GetSelectedTemplates();
+				return downloadSelectionViewModel.GetSelectedTemplates();
 			}
 
 			return null;
@@ -457,16 +457,16 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 		{
 			// An existing view model is reused unless a new session asks for a fresh one, so
 			// reopening an active session keeps its current progress.
-			if (newDialog || _downloadProgessViewModal == null)
+			if (newDialog || _downloadProgressViewModel == null)
 			{
-				_downloadProgessViewModal = _viewModelFactory.GetOrCreateViewModel<DownloadDialogViewModel>();
+				_downloadProgressViewModel = _viewModelFactory.GetOrCreateViewModel<DownloadDialogViewModel>();
 			}
 
 			// This can be called from service event handlers, so the dialog is shown through
 			// SafeInvoke on the UI thread.
 			WpfUtils.SafeInvoke(() =>
 			{
-				_modelessDialogService.ShowModelessDialog(_downloadProgessViewModal);
+				_modelessDialogService.ShowModelessDialog(_downloadProgressViewModel);
 			});
 		}
 
@@ -476,8 +476,8 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 			{
 				// The view model is cleared so later progress events are ignored until a new
 				// dialog is shown.
-				_downloadProgessViewModal?.Close();
-				_downloadProgessViewModal = null;
+				_downloadProgressViewModel?.Close();
+				_downloadProgressViewModel = null;
 			});
 		}
 
@@ -546,10 +546,10 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 		{
 			// Progress counts only while a dialog is open. The session id is kept so CancelCommand
 			// can work without one.
-			if (_downloadProgessViewModal != null)
+			if (_downloadProgressViewModel != null)
 			{
 				_progressEventSessionId = eventArg.SessionId;
-				_downloadProgessViewModal.Progress = eventArg.PercentageComplete;
+				_downloadProgressViewModel.Progress = eventArg.PercentageComplete;
 			}
 		}
 
