@@ -181,9 +181,9 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 		private void BuildActionMenu()
 		{
 			// Create main Action headings
-			var rootMenuCommandItem = _menuService.CreateMenuGroupItem();
-			rootMenuCommandItem.DisplayName = CommandStrings.Action_TopMenu_MenuLabel;
-			MenuItems.Add(rootMenuCommandItem);
+			var rootMenuGroupItem = _menuService.CreateMenuGroupItem();
+			rootMenuGroupItem.DisplayName = CommandStrings.Action_TopMenu_MenuLabel;
+			MenuItems.Add(rootMenuGroupItem);
 
 			var downloadItem = _menuService.CreateMenuCommandItem();
 			downloadItem.DisplayName =
@@ -193,7 +193,7 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 			downloadItem.Order = 2000;
 			// Hidden like the toolbar items until ApplicationInitialized applies the flag.
 			downloadItem.IsVisible = false;
-			rootMenuCommandItem.AddMenuItem(downloadItem);
+			rootMenuGroupItem.AddMenuItem(downloadItem);
 			_downloadMenuItem = downloadItem;
 
 			var manualUpdateItem = _menuService.CreateMenuCommandItem();
@@ -202,7 +202,7 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 			manualUpdateItem.Command = ManualUpdateCommand;
 			manualUpdateItem.Order = 2000;
 			manualUpdateItem.IsVisible = false;
-			rootMenuCommandItem.AddMenuItem(manualUpdateItem);
+			rootMenuGroupItem.AddMenuItem(manualUpdateItem);
 			_manualUpdateMenuItem = manualUpdateItem;
 		}
 
