@@ -290,8 +290,7 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 				if (downloadStatus.State != GhMethodDownloadSessionState.Queued &&
 				    downloadStatus.State != GhMethodDownloadSessionState.Completed)
 				{
-					var cleanupMessage = MethodManagement.GhDownloadCleanUp;
-					_messageBoxService.Show(cleanupMessage, AppStrings.ApplicationTitle, MessageBoxButton.OK,
+					_messageBoxService.Show(MethodManagement.GhDownloadCleanUp, AppStrings.ApplicationTitle, MessageBoxButton.OK,
 						MessageBoxImage.Information);
 					return;
 				}
@@ -328,13 +327,10 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 		/// <returns></returns>
 		private async Task<GhMethodDownloadSessionStatus> CheckDownloadStatus()
 		{
-			GhMethodDownloadSessionStatus downloadStatus;
 			using (new OverrideCursor(Cursors.Wait))
 			{
-				downloadStatus = await _methodDownloadClient.GetStatus();
+				return await _methodDownloadClient.GetStatus();
 			}
-
-			return downloadStatus;
 		}
 
 		/// <summary>
@@ -361,9 +357,7 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 			// same result as cancelling the selection dialog. Callers treat null as "do nothing".
 			if (downloadSelectionViewModel.Templates.Count == 0)
 			{
-				var noFilesMessage = MethodManagement.GhNoNewMethodsForConfig;
-
-				_messageBoxService.Show(noFilesMessage, AppStrings.ApplicationTitle, MessageBoxButton.OK,
+				_messageBoxService.Show(MethodManagement.GhNoNewMethodsForConfig, AppStrings.ApplicationTitle, MessageBoxButton.OK,
 					MessageBoxImage.Information);
 				return null;
 			}
@@ -419,8 +413,7 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 				// The completion message for a manual update is shown here directly; no session
 				// events are raised for this path in the shown code.
 				await _methodDownloadClient.StartLatestTemplatesUpdate(selected).ConfigureAwait(false);
-				var downloadMessage = MethodManagement.DownloadComplete;
-				_messageBoxService.Show(downloadMessage, AppStrings.ApplicationTitle, MessageBoxButton.OK,
+				_messageBoxService.Show(MethodManagement.DownloadComplete, AppStrings.ApplicationTitle, MessageBoxButton.OK,
 					MessageBoxImage.Information);
 			}
 		}
@@ -532,11 +525,10 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 			// Lets the close take effect before the message box is shown.
 			WpfUtils.DoEvents();
 
-            var message = MethodManagement.DownloadComplete;
             WpfUtils.SafeInvoke(() =>
 			{
 				// Show download completed message
-				_messageBoxService.Show(message, AppStrings.ApplicationTitle, MessageBoxButton.OK,
+				_messageBoxService.Show(MethodManagement.DownloadComplete, AppStrings.ApplicationTitle, MessageBoxButton.OK,
 					MessageBoxImage.Information);
 			});
 		}
@@ -555,21 +547,20 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 
 		private void DownloadSessionErrorEventRaised(object sender, GhMethodDownloadSessionErrorEventArgs e)
 		{
-			_logger.LogError($"Method download error: " +
+			_logger.LogError("Method download error: " +
 			                 $"{e.Message}, Session Id = {e.SessionId}, Name = {e.Name}");
 
 			// Close progress dialog
 			CloseProgressDialog();
 			WpfUtils.DoEvents();
 
-            var message = MethodManagement.GhDownloadTimedOut;
             // Set inside the SafeInvoke delegate. If the box is closed without Yes, the result is
             // not Yes and the session is cancelled.
             var result = MessageBoxResult.None;
 
             WpfUtils.SafeInvoke(() =>
             {
-                result = _messageBoxService.Show(message, AppStrings.ApplicationTitle,
+                result = _messageBoxService.Show(MethodManagement.GhDownloadTimedOut, AppStrings.ApplicationTitle,
                     MessageBoxButton.YesNo,
                     MessageBoxImage.Question);
             });
@@ -594,10 +585,9 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 			CloseProgressDialog();
 			WpfUtils.DoEvents();
 
-            var message = MethodManagement.DownloadCancel;
             WpfUtils.SafeInvoke(() =>
 			{
-				_messageBoxService.Show(message, AppStrings.ApplicationTitle, MessageBoxButton.OK, MessageBoxImage.Information);
+				_messageBoxService.Show(MethodManagement.DownloadCancel, AppStrings.ApplicationTitle, MessageBoxButton.OK, MessageBoxImage.Information);
 			});
 		}
 
