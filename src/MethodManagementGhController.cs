@@ -411,7 +411,7 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 				    MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
 			{
 				// The completion message for a manual update is shown here directly; no session
-				// events are raised for this path in the shown code.
+				// events are raised for this path.
 				await _methodDownloadClient.StartLatestTemplatesUpdate(selected).ConfigureAwait(false);
 				_messageBoxService.Show(MethodManagement.DownloadComplete, AppStrings.ApplicationTitle, MessageBoxButton.OK,
 					MessageBoxImage.Information);
