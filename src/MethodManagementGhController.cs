@@ -411,8 +411,8 @@ namespace BrimerelFisher.Xcalibur.MethodManagement.Parts.Controllers
 				    MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
 			{
 				// The completion message for a manual update is shown here directly; no session
-				// events are raised for this path.
-				await _methodDownloadClient.StartLatestTemplatesUpdate(selected).ConfigureAwait(false);
+				// events are raised for this path. The await resumes on the UI thread for it.
+				await _methodDownloadClient.StartLatestTemplatesUpdate(selected);
 				_messageBoxService.Show(MethodManagement.DownloadComplete, AppStrings.ApplicationTitle, MessageBoxButton.OK,
 					MessageBoxImage.Information);
 			}
